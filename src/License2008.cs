@@ -1258,7 +1258,6 @@ namespace SOLVOVEL.Licensing
         public int[] QueryALLitemIDs()
         {
             List<int> myList = new List<int>();
-            myList.Clear();
 
             foreach (int itemID in m_Inventory)
             {
@@ -1276,7 +1275,6 @@ namespace SOLVOVEL.Licensing
         public string[] QueryALLcategoryIDs()
         {
             List<string> myList = new List<string>();
-            myList.Clear();
 
             foreach (string catID in m_CategoryID2DescriptionHash.Keys)
             {
@@ -1300,7 +1298,6 @@ namespace SOLVOVEL.Licensing
             int[] emptyArray = new int[0];
 
             List<int> myList = new List<int>();
-            myList.Clear();
 
             if (!this.CategoryIDexists(categoryID))
             {
