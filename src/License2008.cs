@@ -1295,13 +1295,11 @@ namespace SOLVOVEL.Licensing
         /// function will return an empty integer array (a zero length array of integers).</returns>
         public int[] QueryItemIDsByCategoryID(string categoryID)
         {
-            int[] emptyArray = new int[0];
-
             List<int> myList = new List<int>();
 
             if (!this.CategoryIDexists(categoryID))
             {
-                return emptyArray;
+                return new int[0];
             }
 
             foreach (int itemID in m_Inventory)
